@@ -50,8 +50,8 @@ public class PlayerMovement : MonoBehaviour
 
         if (Input.GetButtonDown("Jump"))
         {
-            // The impulse follows the player's forward axis, scaled by JumpH.
-            GetComponent<Rigidbody>().AddForce(transform.forward * JumpH, ForceMode.Impulse);
+            // The impulse follows the player's up axis, scaled by JumpH.
+            GetComponent<Rigidbody>().AddForce(transform.up * JumpH, ForceMode.Impulse);
         }
 
         if (Input.GetKeyDown(KeyCode.P))

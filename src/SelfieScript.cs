@@ -148,12 +148,9 @@ public class SelfieScript : MonoBehaviour
         // file ends in "Photo3.jpg", or "EM-Photo3.jpg" when IsEm is set.
         System.IO.File.WriteAllBytes(Application.persistentDataPath + s + ".jpg", Bytes);
 
-        // IsAudioPlaying is never reset in this class, so the shutter sound plays only for the
-        // first photo.
         if (!IsAudioPlaying)
         {
             AM.PlayFromTime("Photo", .25f);
-            IsAudioPlaying = true;
         }
     }
 
@@ -210,6 +207,7 @@ public class SelfieScript : MonoBehaviour
             case MenuOptions.None:
                 break;
             case MenuOptions.Gallery:
+                Application.OpenURL(Application.persistentDataPath.Replace("cgfx2020",""));
                 break;
             default:
                 break;
