@@ -200,6 +200,6 @@ public static class Scenes
         Enemy.EmPhotoScript.Cam = Enemy.EmCam;
         Enemy.EmPhotoScript.IsEm = true;
         Ui<Slider>("EmilySlider", UIUpdater.Elly.EmilySlider, true).GetComponent<UIUpdater>().Emily = Emilie.gameObject;
-        Wall("Wall", 4, 2, 3, new Vector3(3, 4, 1));
+        Wall("Wall", 3, 2, 1.5f, new Vector3(2, 4, 1));
     }
 }
