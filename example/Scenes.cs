@@ -13,7 +13,6 @@ public static class Scenes
 
     public static void Register()
     {
-        Engine.Layers[0] = "Default";
         Engine.Layers[8] = "Player";
         Engine.Layers[9] = "CantSeeThrough";
         Engine.Scenes["Menu"] = Menu;
