@@ -19,6 +19,7 @@ public class GameManager : MonoBehaviour
     private PhotoCtrl PCtrl;
     private AudioManager AM;
     private bool IsAudioPlaying;
+    private bool IsReloading;
 
     private void Start()
     {
@@ -34,9 +35,10 @@ public class GameManager : MonoBehaviour
 
     void Update()
     {
-        // The scene reload is requested every frame while IsGameOver stays true.
-        if(IsGameOver)
+        // The scene reload is requested once, though IsGameOver stays true until it completes.
+        if(IsGameOver && !IsReloading)
         {
+            IsReloading = true;
             SceneManager.LoadSceneAsync(SceneManager.GetActiveScene().name);
             Debug.Log("GameOver");
         }

@@ -5,7 +5,7 @@ public class MusicScript : MonoBehaviour
     public int ID;
     private void Awake()
     {
-        // Persists across loads; the copy found at index 1 destroys itself.
+        // Persists across loads; a second copy destroys itself, whatever order the search returns them in.
         DontDestroyOnLoad(this);
         for (int i = 0; i < FindObjectsOfType<MusicScript>().Length; i++)
         {
@@ -14,7 +14,7 @@ public class MusicScript : MonoBehaviour
                 ID = i;
             }
         }
-        if(ID == 1)
+        if(FindObjectsOfType<MusicScript>().Length > 1)
         {
             Destroy(gameObject);
         }

@@ -8,7 +8,8 @@ public class PhotoCtrl : MonoBehaviour
 
     private void Awake()
     {
-        // Photo and ammo counts kept across scenes; the copy found at index 1 destroys itself.
+        // Photo and ammo counts kept across scenes; a second copy destroys itself,
+        // whatever order the search returns them in.
         DontDestroyOnLoad(this);
         for (int i = 0; i < FindObjectsOfType<PhotoCtrl>().Length; i++)
         {
@@ -17,7 +18,7 @@ public class PhotoCtrl : MonoBehaviour
                 ID = i;
             }
         }
-        if (ID == 1)
+        if (FindObjectsOfType<PhotoCtrl>().Length > 1)
         {
             Destroy(gameObject);
         }

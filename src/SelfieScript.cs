@@ -128,6 +128,11 @@ public class SelfieScript : MonoBehaviour
         Destroy(R);
 
         byte[] Bytes = Zimg.EncodeToJPG(95);
+        Destroy(Zimg);
+        if (LastPhotoTaken)
+        {
+            Destroy(LastPhotoTaken);
+        }
 
         // LoadImage resizes the texture to the JPEG's size, so 100x100 is only an initial size.
         LastPhotoTaken = new Texture2D(100, 100);

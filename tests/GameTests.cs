@@ -145,6 +145,7 @@ public class GameTests : IDisposable
         Assert.Equal((Screen.width, Screen.height), (Photo.Width, Photo.Height));
         Assert.Equal(9, Find<PhotoCtrl>().Ammo);
         Assert.Equal(1, Count("sound Photo from 0.25s"));
+        Texture2D First = Find<SelfieScript>().LastPhotoTaken;
         Step(1, KeyCode.F);
         Step(10);
         Assert.False(File.Exists(PhotoFile("Photo2")));
@@ -152,6 +153,7 @@ public class GameTests : IDisposable
         Step(1, KeyCode.F);
         Step(10);
         Assert.True(File.Exists(PhotoFile("Photo2")));
+        Assert.False((bool)First);
         Assert.Equal(2, Count("sound Photo from 0.25s"));
         Find<PhotoCtrl>().Ammo = 0;
         Step(130);
