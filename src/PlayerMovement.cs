@@ -78,10 +78,10 @@ public class PlayerMovement : MonoBehaviour
         // Extra downward impulse each frame of 25 times gravity times deltaTime. With gravity at
         // -9.81 and 60 fps, that is about -4.1 per frame.
         GetComponent<Rigidbody>().AddForce(Vector3.up * Physics.gravity.y * 25 * Time.deltaTime, ForceMode.Impulse);
-        CameraRotStuffThingy();
+        RotateCamera();
     }
 
-    void CameraRotStuffThingy()
+    void RotateCamera()
     {
         RotX += Input.GetAxis("Mouse X") * CamMoveSpd;
         RotY += Input.GetAxis("Mouse Y") * CamMoveSpd;
