@@ -103,9 +103,9 @@ public class DissolveScript : MonoBehaviour
                 {
                     if(IsVisibleFrom(GetComponent<Renderer>(), Camera.main))
                     {
-                        // CheckObjectInFrame returns true when a wall blocks the line to the
-                        // player. A blocked object leaves the list and an unblocked one joins it.
-                        if(CheckObjectInFrame())
+                        // A wall between the object and the player takes it out of the list, and a
+                        // clear line puts it in.
+                        if(IsBlockedByWall())
                         {
 
                             if (ObjectInList)
@@ -141,7 +141,7 @@ public class DissolveScript : MonoBehaviour
                 {
                     if (IsVisibleFrom(GetComponent<Renderer>(), Camera.main))
                     {
-                        if (CheckObjectInFrame())
+                        if (IsBlockedByWall())
                         {
                             if (ObjectInList)
                             {
@@ -194,7 +194,7 @@ public class DissolveScript : MonoBehaviour
     /// True when any collider on the CantSeeThrough layer lies between this object and a point 2
     /// units above the player's pivot.
     /// </summary>
-    bool CheckObjectInFrame()
+    bool IsBlockedByWall()
     {
         int WallMask = 1 << LayerMask.NameToLayer("CantSeeThrough");
         if (Physics.Linecast(transform.position, new Vector3(Player.transform.position.x, Player.transform.position.y + 2, Player.transform.position.z), WallMask))
@@ -205,7 +205,7 @@ public class DissolveScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Bounds against frustum planes only; walls are handled by CheckObjectInFrame.
+    /// Bounds against frustum planes only; walls are handled by IsBlockedByWall.
     /// </summary>
     bool IsVisibleFrom(Renderer renderer, Camera camera)
     {
