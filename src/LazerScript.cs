@@ -32,8 +32,8 @@ public class LazerScript : MonoBehaviour
         {
             // Only colliders on the Player layer count, so other objects in the beam do not stop
             // it.
-            int WallMask = 1 << LayerMask.NameToLayer("Player");
-            if (Physics.Linecast(transform.position, Base2.transform.position, WallMask))
+            int PlayerMask = 1 << LayerMask.NameToLayer("Player");
+            if (Physics.Linecast(transform.position, Base2.transform.position, PlayerMask))
             {
                 GM.IsGameOver = true;
                 // This also starts the player's own dissolve.
