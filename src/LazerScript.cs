@@ -27,7 +27,7 @@ public class LazerScript : MonoBehaviour
 
     void Update()
     {
-        Debug.DrawRay(new Vector3(transform.position.x, transform.position.y, transform.position.z), Base2.transform.position - transform.position, Color.red);
+        Debug.DrawRay(transform.position, Base2.transform.position - transform.position, Color.red);
         if(DoesKillStuff)
         {
             // Only colliders on the Player layer count, so other objects in the beam do not stop

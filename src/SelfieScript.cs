@@ -118,7 +118,7 @@ public class SelfieScript : MonoBehaviour
         Cam.targetTexture = R; 
         Texture2D Zimg = new Texture2D(Screen.width, Screen.height, TextureFormat.RGBA32, false); 
         Cam.Render();
-        RenderTexture.active = (R);
+        RenderTexture.active = R;
 
         Zimg.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         // The camera and the active render target must be released before R is destroyed, or they
