@@ -5,7 +5,8 @@ public class MusicScript : MonoBehaviour
     public int ID;
     private void Awake()
     {
-        // Persists across loads; a second copy destroys itself, whatever order the search returns them in.
+        // Persists across loads; a second copy destroys itself, whatever order the search returns
+        // them in.
         DontDestroyOnLoad(this);
         for (int i = 0; i < FindObjectsOfType<MusicScript>().Length; i++)
         {
